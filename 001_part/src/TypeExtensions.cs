@@ -1,0 +1,25 @@
+using System;
+using System.Linq;
+
+public static class TypeExtensions
+{
+
+	/// <summary>
+	/// Builds a readable name from a type. For example, Dictionary&lt;string,List&lt;int&gt;&gt;
+	/// becomes "Dictionary&lt;String,List&lt;Int32&gt;&gt;".
+	/// </summary>
+	public static string ToGenericTypeString( this Type t )
+	{
+		if( !t.IsGenericType )
+			return t.Name;
+		
+		var genericAguments = t.GetGenericTypeDefinition().Name;
+		// Cuts the arity suffix after the backtick, so "List`1" becomes "List".
+		genericAguments = genericAguments.Substring( 0, genericAguments.IndexOf( '`' ) );
+
+		// Recurses so that nested generic arguments are expanded as well.
+		string genericArgs = string.Join( ",", t.GetGenericArguments().Select( ta => ToGenericTypeString( ta ) ).ToArray() );
+		return genericAguments + "<" + genericArgs + ">";
+	}
+	
+}

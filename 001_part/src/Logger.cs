@@ -8,9 +8,10 @@ public class Logger : MonoBehaviour
 	static string TAG = "WelleNor";
 	
 	/// <summary>
-	/// The message is accepted and the body does nothing with it.
+	/// Writes the message through Debug.Log behind the fixed tag and the optional one.
 	/// </summary>
 	public static void Log(string msg, string tag = "")
 	{	
+		Debug.Log(TAG + " " + tag + ": " + msg);
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 
 [assembly: Xunit.CollectionBehavior (DisableTestParallelization = true)]
@@ -9,6 +10,23 @@ using System.Text.RegularExpressions;
 /// <summary>Runs the start as the README says, on a fresh launch, with typed lines.</summary>
 static class Launch
 {
+	/// <summary>The tests that run the game's code in this process keep their PlayerPrefs apart.</summary>
+	[ModuleInitializer]
+	internal static void KeepPrefsApart () { Environment.SetEnvironmentVariable ("PLAYERPREFS_PATH", NewPrefs ()); }
+
+	public static string Logged (Action action)
+	{
+		TextWriter console = Console.Out;
+		var log = new StringWriter ();
+		Console.SetOut (log);
+		try {
+			action ();
+		} finally {
+			Console.SetOut (console);
+		}
+		return log.ToString ();
+	}
+
 	public static string NewPrefs () { return Path.Combine (Path.GetTempPath (), Guid.NewGuid () + ".json"); }
 
 	public static string Run (params string[] lines) { return RunWith (NewPrefs (), lines); }

@@ -50,9 +50,10 @@ public class RoundTests
 	[Fact]
 	public void TouchingAnObstacleRestartsTheLevel ()
 	{
-		string[] steps = Steps (Run (Concat ("click PlayClicked", Hover (3), "tap", "wait 1")));
-		Assert.DoesNotContain ("[AudioSource]", steps.Last ());
-		Assert.Equal ("screen: popup none | score hidden | fly at (-200, 0, 0) | obstacles 0 | background BG (1, 1, 1)", Screen (steps.Last ()));
+		string[] steps = Steps (Run (Concat ("click PlayClicked", Hover (3), "tap", "wait 1", "tap")));
+		Assert.DoesNotContain ("[AudioSource]", steps[9]);
+		Assert.Equal ("screen: popup none | score hidden | fly at (-200, 0, 0) | obstacles 0 | background BG (1, 1, 1)", Screen (steps[9]));
+		Assert.Contains ("| score 0 |", Screen (steps[10]));
 	}
 
 	[Fact]

@@ -327,7 +327,7 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { Escape, KeypadEnter }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{
@@ -341,8 +341,8 @@ namespace UnityEngine
 		public static Touch GetTouch (int index) { return Engine.touches[index]; }
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android, IPhonePlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{

@@ -17,13 +17,14 @@ public class CouponGenerate : MonoBehaviour
     }
 
     /// <summary>
-    /// Order is fixed: game, vendor, deal, date. With codes up to 60 that is five characters, which
+    /// Order is fixed: game, vendor, deal, date. With codes up to 61 that is five characters, which
     /// xorIt reads; mobNo needs at least ten characters, the first five digits, or xorIt throws.
     /// </summary>
     public void generateCoupon(string mobNo, int gameCode)
     {
         Logger.Log("##Torvirix generateCoupon");
         phoneNumber = mobNo;
+        couponCode = string.Empty;
         appendGameCode(gameCode);
         appendVendorCode(10);
         appendDealCode(60);
@@ -36,8 +37,8 @@ public class CouponGenerate : MonoBehaviour
     {
         string res = convertToAolphaNumeric(gameCode, BASE);
 
-        // Codes above 60 take two base-62 digits, e.g. 100 gives "1c".
-        if (gameCode <= 60)
+        // Codes above 61 take two base-62 digits, e.g. 100 gives "1c".
+        if (gameCode <= 61)
         {
             couponCode += res.Substring(0, 1);
         }
@@ -52,7 +53,7 @@ public class CouponGenerate : MonoBehaviour
     {
         string res = convertToAolphaNumeric(vendorCode, BASE);
 
-        if (vendorCode <= 60)
+        if (vendorCode <= 61)
         {
             couponCode += res.Substring(0, 1);
         }
@@ -67,7 +68,7 @@ public class CouponGenerate : MonoBehaviour
     {
         string res = convertToAolphaNumeric(dealCode, BASE);
 
-        if (dealCode <= 60)
+        if (dealCode <= 61)
         {
             couponCode += res.Substring(0, 1);
         }
@@ -136,7 +137,8 @@ public class CouponGenerate : MonoBehaviour
 
     /// <summary>
     /// Shifts each of the first five code characters forward by the matching phone digit, wrapping
-    /// at 62: 'y' (60) plus 5 gives 65 - 62 = 3, so '3'.
+    /// at 62: 'y' (60) plus 5 gives 65 - 62 = 3, so '3'. The shifted characters, followed by any
+    /// beyond the fifth, become the coupon code.
     /// </summary>
     public void xorIt(String code, String key)
     {
@@ -175,5 +177,6 @@ public class CouponGenerate : MonoBehaviour
             }
             Logger.Log("XXhuge code[i] = " + Gencode[i]);
         }
+        couponCode = Gencode + code.Substring(5);
     }
 }

@@ -20,7 +20,7 @@ public class GetNewDeals : MonoBehaviour {
 		print ("Received sphere definitions\n");
 		Logger.Log(w.text.Trim());
 		
-		File.WriteAllText("/Users/devuser/DalriZa/yourtextfile.txt", w.text.Trim());
+		File.WriteAllText("/Users/devuser/DalriZa/dealsJson.txt", w.text.Trim());
 		
 		parseJSON();
 	}

@@ -84,7 +84,7 @@ public static class Program
 			+ " | background " + background.sprite.name + " " + background.color);
 	}
 
-	static void RegisterResources ()
+	public static void RegisterResources ()
 	{
 		Resources.Add ("BG_blur", new Sprite { name = "BG_blur" });
 

@@ -26,6 +26,7 @@ public class HelperTests
 
 		Assert.Equal ("abc", Names (GameObjectTools.GetAllComponentsInChildren<UILabel> (root.transform)));
 		Assert.Equal ("a", Names (GameObjectTools.GetAllComponentsInChildren<UILabel> (root.transform, true, true)));
+		Assert.Equal ("a", Names (GameObjectTools.GetAllComponentsInChildren<UILabel> (root.transform, false)));
 		Assert.Equal ("abcbc", Names (GameObjectTools.GetAllComponentsInChildren<UILabel> (new List<Transform> { root.transform, a.transform })));
 		Assert.Equal ("abc", Names (GameObjectTools.GetAllComponentsInChildrenOfObjects<UILabel> (new List<Object> { a, new Sprite () })));
 

@@ -96,4 +96,17 @@ public class MenuTests
 		Assert.StartsWith (ExitDialog, Screen (steps[4]));
 		Assert.StartsWith (Menu, Screen (steps[5]));
 	}
+
+	[Fact]
+	public void AReopenedDialogHandsTheAnswerToItsCallback ()
+	{
+		Program.RegisterResources ();
+		bool? answer = null;
+		PopupMenu.Instance.Reopen ("", "Are you sure you want to exit?", yes => answer = yes);
+		UnityEngine.Engine.Send (PopupMenu.Instance, "ClickOnYes");
+		// The dialog and the popup manager go, so that no other test finds them.
+		UnityEngine.Object.Destroy (PopupManager.Instance.gameObject);
+		UnityEngine.Engine.Frame ();
+		Assert.True (answer);
+	}
 }

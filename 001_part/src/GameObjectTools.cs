@@ -25,7 +25,7 @@ public static class GameObjectTools
         List<T> resultAllComponents = new List<T>();
         
         // Iterating a Transform visits direct children only; the recursion below provides the
-        // depth.
+        // depth when isReccursive is set.
         foreach (Transform child in parentTransform)
         {
             // The parent itself is never checked, only what lies below it.
@@ -40,7 +40,8 @@ public static class GameObjectTools
                     resultAllComponents.Add(component);
             }
             // Depth-first: a child's own component comes before its descendants'.
-            resultAllComponents.AddRange(GetAllComponentsInChildren<T>(child, isReccursive, skipDisableIfInstantiated));
+            if(isReccursive)
+                resultAllComponents.AddRange(GetAllComponentsInChildren<T>(child, isReccursive, skipDisableIfInstantiated));
         }
 
         return resultAllComponents;

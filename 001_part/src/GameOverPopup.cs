@@ -179,6 +179,8 @@ public class GameOverPopup : UIWindow
     {
         base.Close();
         _popupActive=false;
+        AGSLeaderboardsClient.SubmitScoreSucceededEvent -= submitScoreSucceeded;
+        AGSLeaderboardsClient.SubmitScoreFailedEvent -= submitScoreFailed;
         // Destroys the object; Instance rebuilds it from the resource the next time it is used.
         Destroy (gameObject);
     }
@@ -200,7 +202,7 @@ public class GameOverPopup : UIWindow
 	    {
 			if(AGSClient.IsServiceReady())
 			{
-	    		// Handlers are added on every submission and never removed.
+	    		// Handlers are added on every submission and removed when the popup closes.
 	    		AGSLeaderboardsClient.SubmitScoreSucceededEvent += submitScoreSucceeded;
 				AGSLeaderboardsClient.SubmitScoreFailedEvent += submitScoreFailed;
 				// Submits only when the service is ready. The new-best animation plays either way.

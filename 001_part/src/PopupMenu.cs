@@ -104,6 +104,7 @@ public class PopupMenu : UIWindow
 	public void Reopen(  string title, string content, PopupMenuClickDelegate delegateEvent ) 
 	{
 		var oneButtonMode = false;
+		_clickEvent += delegateEvent;
 		Init( title, content, oneButtonMode );
 		Open();
 	}

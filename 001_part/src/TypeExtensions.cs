@@ -14,8 +14,9 @@ public static class TypeExtensions
 			return t.Name;
 		
 		var genericAguments = t.GetGenericTypeDefinition().Name;
-		// Cuts the arity suffix after the backtick, so "List`1" becomes "List".
-		genericAguments = genericAguments.Substring( 0, genericAguments.IndexOf( '`' ) );
+		// Cuts the arity suffix after the backtick, so "List`1" becomes "List"; a type nested in a
+		// generic one, such as List<int>.Enumerator, has none.
+		genericAguments = genericAguments.Split( '`' )[0];
 
 		// Recurses so that nested generic arguments are expanded as well.
 		string genericArgs = string.Join( ",", t.GetGenericArguments().Select( ta => ToGenericTypeString( ta ) ).ToArray() );

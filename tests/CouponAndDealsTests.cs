@@ -57,7 +57,7 @@ public class CouponAndDealsTests
 			using (TcpClient client = proxy.AcceptTcpClient ()) {
 				var reader = new StreamReader (client.GetStream ());
 				string first = reader.ReadLine ();
-				while (reader.ReadLine () != "") { }
+				while (!string.IsNullOrEmpty (reader.ReadLine ())) { }
 				client.GetStream ().Write (Encoding.UTF8.GetBytes ("HTTP/1.1 200 OK\r\nContent-Length: " + deals.Length + "\r\nConnection: close\r\n\r\n" + deals));
 				return first;
 			}

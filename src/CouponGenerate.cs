@@ -28,14 +28,14 @@ public class CouponGenerate : MonoBehaviour
         appendGameCode(gameCode);
         appendVendorCode(10);
         appendDealCode(60);
-        string FirstCharDate = appendDateToCoupon();
+        appendDateToCoupon();
         xorIt(couponCode, phoneNumber);
         Logger.Log(TAG + " %%% CouponCode = " + couponCode);
     }
 
     private void appendGameCode(int gameCode)
     {
-        string res = convertToAolphaNumeric(gameCode, BASE);
+        string res = convertToAlphaNumeric(gameCode, BASE);
 
         // Codes above 61 take two base-62 digits, e.g. 100 gives "1c".
         if (gameCode <= 61)
@@ -51,7 +51,7 @@ public class CouponGenerate : MonoBehaviour
 
     private void appendVendorCode(int vendorCode)
     {
-        string res = convertToAolphaNumeric(vendorCode, BASE);
+        string res = convertToAlphaNumeric(vendorCode, BASE);
 
         if (vendorCode <= 61)
         {
@@ -66,7 +66,7 @@ public class CouponGenerate : MonoBehaviour
 
     private void appendDealCode(int dealCode)
     {
-        string res = convertToAolphaNumeric(dealCode, BASE);
+        string res = convertToAlphaNumeric(dealCode, BASE);
 
         if (dealCode <= 61)
         {
@@ -87,8 +87,8 @@ public class CouponGenerate : MonoBehaviour
     {
         int day = getDay();
         int month = getMonth();
-        string res = convertToAolphaNumeric(day, BASE);
-        res += convertToAolphaNumeric(month, BASE).Substring(0, 1);
+        string res = convertToAlphaNumeric(day, BASE);
+        res += convertToAlphaNumeric(month, BASE).Substring(0, 1);
         couponCode += res;
         return res;
     }
@@ -107,12 +107,11 @@ public class CouponGenerate : MonoBehaviour
     /// Builds digits most significant first; zero gives "0" and a negative number gives an empty
     /// string.
     /// </summary>
-    private string convertToAolphaNumeric(int number, int Base)
+    private string convertToAlphaNumeric(int number, int Base)
     {
         string chars
             = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
         string res = string.Empty;
-        int qoutient = number;
 
         if (number == 0)
         {
@@ -143,7 +142,6 @@ public class CouponGenerate : MonoBehaviour
     public void xorIt(String code, String key)
     {
         StringBuilder Gencode = new StringBuilder();
-        string mplier = "HH";
 
         String Key1 = key.Substring(0, 5);
         String Key2 = key.Substring(5, 5);
@@ -167,13 +165,13 @@ public class CouponGenerate : MonoBehaviour
             Logger.Log("@@HOPE i = " + i + " , x = " + x + " , y = " + y);
 
             // With x at most 9 and y at most 61, one subtraction of 62 wraps into range.
-            if ((x + y) < 62)
+            if ((x + y) < Base)
             {
                 Gencode.Append(chars.Substring(y + x, 1));
             }
             else
             {
-                Gencode.Append(chars.Substring(y + x - 62, 1));
+                Gencode.Append(chars.Substring(y + x - Base, 1));
             }
             Logger.Log("XXhuge code[i] = " + Gencode[i]);
         }

@@ -149,10 +149,9 @@ public class GameManager : ManagerSingleton<GameManager>
 			// every background sprite.
 			Sprite bgBlur = Resources.Load<Sprite>("BG_blur");
 
-			// i holds the child count and n is the index.
-			for (int i =  BackgroundLayer.transform.childCount, n = 0; n < i; n++)
+			for (int count = BackgroundLayer.transform.childCount, i = 0; i < count; i++)
 			{
-					BackgroundLayer.transform.GetChild(n).GetComponent<SpriteRenderer>().sprite = bgBlur;
+					BackgroundLayer.transform.GetChild(i).GetComponent<SpriteRenderer>().sprite = bgBlur;
 			}
 		}
 

@@ -8,10 +8,8 @@ using System;
 /// array.
 /// </summary>
 public class GetNewDeals : MonoBehaviour {
-	private const float radius = 0.8f;
-		
 	string dealsJson;
-	IEnumerator DownloadSpheres() {			
+	IEnumerator DownloadDeals() {			
         WWW w = new WWW("http://api.rottentomatoes.com/api/public/v1.0/movies.json?apikey=YOUR_API_KEY&q=terminator");		
 		yield return w;
 		print ("Waiting for sphere definitions\n");
@@ -27,7 +25,7 @@ public class GetNewDeals : MonoBehaviour {
 	
 	void Start () {			
 		print ("Started sphere import...\n");
-		StartCoroutine(DownloadSpheres());
+		StartCoroutine(DownloadDeals());
 	}
 	
 	private void parseJSON() {

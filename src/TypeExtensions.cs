@@ -13,14 +13,14 @@ public static class TypeExtensions
 		if( !t.IsGenericType )
 			return t.Name;
 		
-		var genericAguments = t.GetGenericTypeDefinition().Name;
+		var genericTypeName = t.GetGenericTypeDefinition().Name;
 		// Cuts the arity suffix after the backtick, so "List`1" becomes "List"; a type nested in a
 		// generic one, such as List<int>.Enumerator, has none.
-		genericAguments = genericAguments.Split( '`' )[0];
+		genericTypeName = genericTypeName.Split( '`' )[0];
 
 		// Recurses so that nested generic arguments are expanded as well.
 		string genericArgs = string.Join( ",", t.GetGenericArguments().Select( ta => ToGenericTypeString( ta ) ).ToArray() );
-		return genericAguments + "<" + genericArgs + ">";
+		return genericTypeName + "<" + genericArgs + ">";
 	}
 	
 }

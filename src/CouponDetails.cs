@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class CouponDetails : MonoBehaviour
@@ -36,7 +35,6 @@ public class CouponDetails : MonoBehaviour
 
     private static void parseCouponDetails(string details)
     {
-        List<Coupon> list = new List<Coupon>();
         string[] values = details.Split(new char[] { ',' });
 
         Logger.Log("values.Length = " + values.Length);

@@ -8,11 +8,7 @@ public class Dimensions : MonoBehaviour {
 
 		if (collider && collider.collider)
 		{
-			Collider col = collider.collider;
-
-			float width = col.bounds.size.x;
-
-			return width;
+			return collider.collider.bounds.size.x;
 		}
 		
 		// Gives 0 with no 3D Collider; a Collider2D is a different type and also gives 0.

@@ -13,8 +13,7 @@ public class HighScore : MonoBehaviour
 
 	public static int getHighScore ()
 	{
-		int highScore = PlayerPrefs.GetInt ("HighScore");
-		return highScore;
+		return PlayerPrefs.GetInt ("HighScore");
 	}
 
 	/// <summary>

@@ -47,13 +47,6 @@ public class PopupMenu : UIWindow
 				_instance = GameObjectTools.InstanciateFromRessource<PopupMenu>( kPopupResourcePath );
 				// Gives the singleton a fixed name in the hierarchy.
 				_instance.name = "PopupMenuSingleton";
-
-				var temp_vect = _instance.transform.localPosition;
-				var temp_quat = _instance.transform.localRotation;
-				var temp_scaleVect = _instance.transform.localScale;
-				_instance.transform.localPosition = temp_vect;
-				_instance.transform.localRotation = temp_quat;
-				_instance.transform.localScale = temp_scaleVect;
 			}
 	        return _instance; 
 	    }  

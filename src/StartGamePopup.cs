@@ -182,7 +182,7 @@ public class StartGamePopup : UIWindow
 			// Only Android gets a store link. On iPhone and in the editor the link stays empty and
 			// nothing opens.
 			if (Application.platform == RuntimePlatform.Android) {
-				appURL = "http://www.amazon.com/gp/mas/dl/android?p=com.wellenor.swampfly_ama";
+				appURL = GameConstants.RATE_APP_URL_AMAZON;
 			} else if (Application.platform == RuntimePlatform.IPhonePlayer || Application.isEditor) {
 				appURL = string.Empty;
 			}
